@@ -53,13 +53,13 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm
       {
         bool bHandled;
         CMessage oMessage = oTask.Execute(i_oActionParams, i_oInterface, out bHandled);
+        // Handled means that at least one task accepted the message, even when all of them
+        // returned null.
+        o_bHandled |= bHandled;
         if (oMessage != null)
         {
           return oMessage;
         }
-        // Handled means that at least one task accepted the message, even when all of them
-        // returned null.
-        o_bHandled |= bHandled;
       }
 
       return null;

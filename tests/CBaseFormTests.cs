@@ -152,6 +152,12 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
 
       Assert.Equal("second", Serve(320).ToString());
       Assert.Equal(new[] { "first", "second" }, m_lstStages);
+
+      CUIT_TaskManager oManager = new CUIT_TaskManager();
+      oManager.RegisterTask(arrTasks[2]);
+      bool bHandled;
+      Assert.Equal("second", oManager.Execute(Params(320), m_oScreen, out bHandled).ToString());
+      Assert.True(bHandled);
     }
 
     [Fact]
