@@ -44,7 +44,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J1_ForceClosingIsSharedAndStaysSet()
+    public void ForceClosingIsSharedAndStaysSet()
     {
       CTestLogic oOther = new CTestLogic(m_oSettings);
       Assert.False(oOther.p_bForceClosing);
@@ -58,7 +58,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J1_NullServiceIsRefusedByName()
+    public void NullServiceIsRefusedByName()
     {
       CTestLog oLog = new CTestLog();
       CTestChannel oChannel = new CTestChannel();
@@ -70,7 +70,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J2_StagesRunInOrderUntilTheFirstMessage()
+    public void StagesRunInOrderUntilTheFirstMessage()
     {
       string[] arrStages = { "before", "task", "inside", "event", "after" };
       // nStop == arrStages.Length: every stage handles the message and none returns one.
@@ -97,7 +97,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J3_SimpleTaskRunsOnlyForItsIds()
+    public void SimpleTaskRunsOnlyForItsIds()
     {
       CTestSimpleTask oTask = new CTestSimpleTask("simple", Stage("simple", new CMessage("done")));
       m_oLogic.RegisterTask(oTask);
@@ -117,7 +117,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J3_ModePerGroupAndConditionalFilter()
+    public void ModePerGroupAndConditionalFilter()
     {
       bool bAllow = false;
       m_oLogic.RegisterTask(new CTestTask("modes", Stage("run", new CMessage("ran")), EMode.eNever, EMode.eAllways, EMode.eConditional, (i_oActionParams, i_oInterface) => bAllow));
@@ -135,7 +135,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J3_TasksRunInOrderAndADuplicateIdIsNotAdded()
+    public void TasksRunInOrderAndADuplicateIdIsNotAdded()
     {
       CTestSimpleTask[] arrTasks =
       {
@@ -161,7 +161,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J4_EventRunsForItsIdAndTheFirstHandlerStays()
+    public void EventRunsForItsIdAndTheFirstHandlerStays()
     {
       m_oLogic.RegisterEvent(400, Stage("first", new CMessage("first")));
       m_oLogic.RegisterEvent(400, Stage("second", new CMessage("second")));
@@ -172,7 +172,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J5_LongMessagesSetAndResetTheCursor()
+    public void LongMessagesSetAndResetTheCursor()
     {
       m_oLogic.RegisterLongEvent(500, (i_oActionParams, i_oInterface) =>
       {
@@ -190,7 +190,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J6_ExcludedMessageIsDroppedWhileItsTriggerIsServed()
+    public void ExcludedMessageIsDroppedWhileItsTriggerIsServed()
     {
       List<IMessage> lstInner = new List<IMessage>();
       int nRecursiveRuns = 0;
@@ -222,7 +222,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J7_ExceptionGoesThroughTheFilterAndReleasesTheMessage()
+    public void ExceptionGoesThroughTheFilterAndReleasesTheMessage()
     {
       m_oLogic.RegisterLongEvent(700, (i_oActionParams, i_oInterface) => throw new InvalidOperationException("boom"));
       m_oLogic.RegisterMessageExclusion_Recursive(700);
@@ -236,7 +236,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J8_FormClosingAskedThenDone()
+    public void FormClosingAskedThenDone()
     {
       m_oLogic.m_bClosingAllowed = false;
       Assert.IsType<CMessage_Null>(Serve(CUIL_BaseForm.CMessages.nFormClosing));
@@ -255,7 +255,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J9_ChildClosedHandsOnTheChildOnlyWithItsEventArgs()
+    public void ChildClosedHandsOnTheChildOnlyWithItsEventArgs()
     {
       CTestForm oChild = new CTestForm();
       Assert.Equal("child closed", Serve(CUIL_BaseForm.CMessages.nChildFormClosed, new CUIL_BaseForm.CChildClosedEventArgs(oChild)).ToString());
@@ -267,7 +267,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J10_FormParamsAreDeclaredWrittenAndRead()
+    public void FormParamsAreDeclaredWrittenAndRead()
     {
       m_oScreen.Ctor_DeclareFormParam("start", 1);
       m_oScreen.Ctor_DeclareFormParam("plain");
@@ -278,7 +278,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J10_UnknownEmptyRedeclaredAndUndeclaredIds()
+    public void UnknownEmptyRedeclaredAndUndeclaredIds()
     {
       Assert.Null(m_oScreen.GetFormParam("unknown"));
 
@@ -297,7 +297,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J11_ParentContextIsSetUpWithTheScreenSettings()
+    public void ParentContextIsSetUpWithTheScreenSettings()
     {
       CTestParentContext oContext = (CTestParentContext)m_oScreen.CreateParentContext(false);
 
@@ -309,7 +309,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J11_MdiOnlyForANonDialogOfAnMdiScreen()
+    public void MdiOnlyForANonDialogOfAnMdiScreen()
     {
       Assert.False(((CParentFormContextBase)m_oScreen.CreateParentContext(true)).p_bParentIsMDI);
       Assert.False(((CParentFormContextBase)new CTestScreen(m_oSettings, false).CreateParentContext(false)).p_bParentIsMDI);
@@ -317,7 +317,7 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm.Tests
     }
 
     [Fact]
-    public void J12_ActionParamsRefuseANullSenderAndPrintTheirIds()
+    public void ActionParamsRefuseANullSenderAndPrintTheirIds()
     {
       Assert.Equal("MessageId(5), ElementId(save)", new CUIF_ActionParams(this, "save", EventArgs.Empty, 5, null).ToString());
       Assert.Throws<CNullReferenceException>(() => new CUIF_ActionParams(null, "save", EventArgs.Empty, 5, null));
