@@ -132,12 +132,12 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm
 				// Cursor is set before and reset after serving, so it stays on for the whole
 				// handler chain.
 				HandleLongMessages(i_oActionParams, io_oInterface, true);
-				CMessage oWrningMsg = ServePrv(i_oActionParams, io_oInterface);
+				CMessage oWarningMsg = ServePrv(i_oActionParams, io_oInterface);
 			    HandleLongMessages(i_oActionParams, io_oInterface, false);
 
 				HandleExclusionList_AfterServe(i_oActionParams);
 				
-				return oWrningMsg;
+				return oWarningMsg;
 			}
 			catch (Exception ex)
 			{
@@ -410,39 +410,39 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm
 			bool bHandledSth = false;
 			bool bHandled;
 
-			CMessage oWrningMsg = HandleRequest_BeforeExecution(i_oActionParams, io_oInterface, out bHandled);
-			if (oWrningMsg != null)
+			CMessage oWarningMsg = HandleRequest_BeforeExecution(i_oActionParams, io_oInterface, out bHandled);
+			if (oWarningMsg != null)
 			{
-				return oWrningMsg;
+				return oWarningMsg;
 			}
 			bHandledSth |= bHandled;
 			
-			oWrningMsg = m_oTaskManager.Execute(i_oActionParams, io_oInterface, out bHandled);
-			if (oWrningMsg != null)
+			oWarningMsg = m_oTaskManager.Execute(i_oActionParams, io_oInterface, out bHandled);
+			if (oWarningMsg != null)
 			{
-				return oWrningMsg;
+				return oWarningMsg;
 			}
 			bHandledSth |= bHandled;
 			
-			oWrningMsg = HandleRequest_InsideExecution(i_oActionParams, io_oInterface, out bHandled);
-			if (oWrningMsg != null)
+			oWarningMsg = HandleRequest_InsideExecution(i_oActionParams, io_oInterface, out bHandled);
+			if (oWarningMsg != null)
 			{
-				return oWrningMsg;
+				return oWarningMsg;
 			}
 			bHandledSth |= bHandled;
 
 			
-			oWrningMsg = m_oEventsHandler.HandleEvent(i_oActionParams, io_oInterface, out bHandled);
-			if (oWrningMsg != null)
+			oWarningMsg = m_oEventsHandler.HandleEvent(i_oActionParams, io_oInterface, out bHandled);
+			if (oWarningMsg != null)
 			{
-				return oWrningMsg;
+				return oWarningMsg;
 			}
 			bHandledSth |= bHandled;
 
-			oWrningMsg = HandleRequest_AfterExecution(i_oActionParams, io_oInterface, out bHandled);
-			if (oWrningMsg != null)
+			oWarningMsg = HandleRequest_AfterExecution(i_oActionParams, io_oInterface, out bHandled);
+			if (oWarningMsg != null)
 			{
-				return oWrningMsg;
+				return oWarningMsg;
 			}
 			bHandledSth |= bHandled;
 			
