@@ -174,28 +174,28 @@ namespace Telviro.Common.Layers.UserInterfaceLogic.BaseForm
       /// True means only that the id lies in the range, not that any list holds it; GetTaskGroup
       /// makes the exact check.
       /// </summary>
-      public static bool ContainsTask(int i_nTaskId)
+      public static bool ContainsTask(int i_nMessageId)
       {
-        if (i_nTaskId > sm_nMaxId)
+        if (i_nMessageId > sm_nMaxId)
         {
           return false;
         }
-        if (i_nTaskId < sm_nMinId)
+        if (i_nMessageId < sm_nMinId)
         {
           return false;
         }
         return true;
       }
 
-      public static void AddTask(int i_nTaskId)
+      public static void AddTask(int i_nMessageId)
       {
-        if (i_nTaskId < sm_nMinId)
+        if (i_nMessageId < sm_nMinId)
         {
-          sm_nMinId = i_nTaskId;
+          sm_nMinId = i_nMessageId;
         }
-        if (i_nTaskId > sm_nMaxId)
+        if (i_nMessageId > sm_nMaxId)
         {
-          sm_nMaxId = i_nTaskId;
+          sm_nMaxId = i_nMessageId;
         }
       }
     }
